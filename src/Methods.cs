@@ -32,7 +32,7 @@ namespace SolutionPlatform.Window.Forms
 
         public void AddListViewItem(ListView control, ListViewItem li)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_AddListViewItem_Callback d = new __Method_AddListViewItem_Callback(__Method_AddListViewItem);
                 // Arguments are boxed into the array in the same order as the delegate's
@@ -53,7 +53,7 @@ namespace SolutionPlatform.Window.Forms
 
         public void ClearListViewItem(ListView control)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_ClearListViewItem_Callback d = new __Method_ClearListViewItem_Callback(__Method_ClearListViewItem);
                 control.Invoke(d, new object[] { control });
@@ -76,7 +76,7 @@ namespace SolutionPlatform.Window.Forms
 
         public void ListViewUpdateBegin(ListView control)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_ListViewUpdateBegin_Callback d = new __Method_ListViewUpdateBegin_Callback(__Method_ListViewUpdateBegin);
                 control.Invoke(d, new object[] { control });
@@ -97,7 +97,7 @@ namespace SolutionPlatform.Window.Forms
         /// </summary>
         public void ListViewUpdateEnd(ListView control)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_ListViewUpdateEnd_Callback d = new __Method_ListViewUpdateEnd_Callback(__Method_ListViewUpdateEnd);
                 control.Invoke(d, new object[] { control });
@@ -125,7 +125,7 @@ namespace SolutionPlatform.Window.Forms
         }
         public void SetStatusStripProcessBarValue(StatusStrip control, ToolStripProgressBar bar, int v)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_SetProcess_Callback d = new __Method_SetProcess_Callback(__Method_SetProcess);
                 control.Invoke(d, new object[] { control, bar, v });
@@ -145,7 +145,7 @@ namespace SolutionPlatform.Window.Forms
         }
         public void SetStatusStripProcessBarMaxNum(StatusStrip control, ToolStripProgressBar bar, int v)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_SetProcessMaxNum_Callback d = new __Method_SetProcessMaxNum_Callback(__Method_SetProcessMaxNum);
                 control.Invoke(d, new object[] { control, bar, v });
@@ -163,7 +163,7 @@ namespace SolutionPlatform.Window.Forms
         }
         public void SetStatusStripLabelText(StatusStrip control, ToolStripStatusLabel bar, string msg)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_SetStatusStripLabelText_Callback d = new __Method_SetStatusStripLabelText_Callback(__Method_SetStatusStripLabelText);
                 control.Invoke(d, new object[] { control, bar, msg });
@@ -182,7 +182,7 @@ namespace SolutionPlatform.Window.Forms
         }
         public void SetStatusStripLabelColor(StatusStrip control, ToolStripStatusLabel bar, Color bgColor, Color fontColor)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_SetStatusStripLabelColor_Callback d = new __Method_SetStatusStripLabelColor_Callback(__Method_SetStatusStripLabelColor);
                 control.Invoke(d, new object[] { control, bar, bgColor, fontColor });
@@ -207,7 +207,7 @@ namespace SolutionPlatform.Window.Forms
 
         public void AddTreeViewItem(TreeView control, TreeNode li)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_AddTreeViewItem_Callback d = new __Method_AddTreeViewItem_Callback(__Method_AddTreeViewItem);
                 control.Invoke(d, new object[] { control, li });
@@ -231,7 +231,7 @@ namespace SolutionPlatform.Window.Forms
 
         public void AddSubTreeViewItem(TreeView control, TreeNode parentNode, TreeNode li)
         {
-            if ((control.InvokeRequired))
+            if (control.InvokeRequired)
             {
                 __Method_AddSubTreeViewItem_Callback d = new __Method_AddSubTreeViewItem_Callback(__Method_AddSubTreeViewItem);
                 control.Invoke(d, new object[] { control, parentNode, li });
